@@ -54,6 +54,7 @@ public class BulletPlayer_Controller : MonoBehaviour {
 		_controller.onTriggerExitEvent      += onTriggerExitEvent;
 
 		normalizedHorizontalSpeed 		     = .45f;
+		StartCoroutine ("DestroyWhenOut");
 
 	}
 	void start(){

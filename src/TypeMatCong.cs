@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A pipe entered sideways (Ngang) or from above (Doc).
+/// </summary>
+public enum TypeMatCong {
+	Ngang,
+	Doc
+}
