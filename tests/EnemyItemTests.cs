@@ -1,0 +1,121 @@
+using UnityEngine;
+using Xunit;
+
+public class EnemyItemTests : Play
+{
+	[Fact]
+	public void E1_EnemiesWaitWalkTurnAndStopOutOfView()
+	{
+		Main();
+		var enemy = Enemy("Enemy2");
+		Step(60);
+		Assert.Equal(14f, enemy.transform.position.x);
+		Put(Player, 9.5f, -1.02f);
+		Step(60);
+		Assert.True(enemy.transform.position.x < 13.7f);
+		Assert.True(Until(() => enemy.normalizedHorizontalSpeed > 0, 180));
+		Assert.True(enemy.transform.position.x > 11.9f);
+		Put(enemy, 25.2f, -1.05f);
+		Assert.True(Until(() => enemy.normalizedHorizontalSpeed < 0, 60));
+		Assert.True(enemy.transform.position.x < 25.56f);
+		Put(Player, 39, -1.02f);
+		Assert.True(Until(() => enemy.enemyDie, 220));
+	}
+
+	[Fact]
+	public void E2_Enemy3HopsAndEnemy4FliesAndShoots()
+	{
+		Main();
+		var hopper = Enemy("Enemy3").transform;
+		var flyer = Enemy("Enemy4").transform;
+		float low = 9, high = -9;
+		for (int i = 0; i < 200; i++)
+		{
+			Step(1);
+			low = Mathf.Lerp(low, flyer.position.y, flyer.position.y < low ? 1 : 0);
+			high = Mathf.Lerp(high, flyer.position.y, flyer.position.y > high ? 1 : 0);
+		}
+		Assert.Equal(-0.6f, low, 1);
+		Assert.Equal(0.4f, high, 1);
+		Assert.Null(Find("BulletEnemy4(Clone)"));
+		Put(Player, 20.5f, -1.02f);
+		Assert.True(Until(() => hopper.position.y > -0.5f, 60));
+		Assert.True(Until(() => Find("BulletEnemy4(Clone)") != null, 240));
+		float x = Find("BulletEnemy4(Clone)").transform.position.x;
+		Assert.True(x < flyer.position.x);
+		Step(10);
+		Assert.True(Find("BulletEnemy4(Clone)").transform.position.x < x);
+	}
+
+	[Fact]
+	public void E3_PlantRisesWaitsSinksRestsAndTheShieldKillsIt()
+	{
+		Main();
+		var plant = Find("Plant").transform;
+		Assert.True(Until(() => plant.position.y >= 0.07f, 400));
+		Step(100);
+		Assert.True(plant.position.y >= 0.07f);
+		Assert.True(Until(() => plant.position.y <= -0.9f, 240));
+		Step(140);
+		Assert.True(plant.position.y <= -0.9f);
+		Assert.True(Until(() => plant.position.y > -0.8f, 60));
+		GameContex.isShield = true;
+		Put(Player, 26, -0.42f);
+		Assert.True(Until(() => plant == null, 200));
+		Assert.Equal(300, GameContex.numScore);
+	}
+
+	[Fact]
+	public void E4_ItemsRiseThenWalkBounceOrStay()
+	{
+		Main();
+		Put(Player, 1.5f, -1.02f);
+		Do("button Jump");
+		Assert.True(Until(() => Find("ItemNam(Clone)") != null, 30));
+		var nam = Find("ItemNam(Clone)").GetComponent<Item_Nam_Controller>();
+		Put(Player, -2, -1.02f);
+		Step(300);
+		Assert.True(nam.transform.position.y > 0.2f);
+		Assert.Equal(1.5f, nam.transform.position.x);
+		Step(300);
+		Assert.True(nam.transform.position.x > 1.6f);
+		Put(nam, 6, 0.25f);
+		Put(Player, 6, -1.02f);
+		Step(1);
+		Do("button Jump");
+		Step(10);
+		Assert.True(nam.normalizedHorizontalSpeed < 0);
+		Put(nam, -3.2f, -1.07f);
+		Assert.True(Until(() => nam.normalizedHorizontalSpeed > 0, 60));
+
+		Main();
+		Put(Player, 4.5f, -1.02f);
+		Do("button Jump");
+		Assert.True(Until(() => Find("ItemSao(Clone)") != null, 30));
+		var star = Find("ItemSao(Clone)").transform;
+		Put(Player, 39, -1.02f);
+		Step(150);
+		Assert.True(star.position.y > 0.1f);
+		Step(100);
+		float low = 9, high = -9;
+		for (int i = 0; i < 60; i++)
+		{
+			Step(1);
+			low = Mathf.Lerp(low, star.position.y, star.position.y < low ? 1 : 0);
+			high = Mathf.Lerp(high, star.position.y, star.position.y > high ? 1 : 0);
+		}
+		Assert.True(high - low > 0.3f);
+		Assert.True(star.position.x > 5);
+
+		Main();
+		Put(Player, 3, -1.02f);
+		Do("button Jump");
+		Assert.True(Until(() => Find("ItemHoa(Clone)") != null, 30));
+		var flower = Find("ItemHoa(Clone)").transform;
+		Put(Player, 39, -1.02f);
+		Step(60);
+		Assert.Equal(0.30f, flower.position.y, 2);
+		Step(60);
+		Assert.Equal(0.30f, flower.position.y, 2);
+	}
+}

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the scenes afresh: the engine and GameContex are static.
+public abstract class Play
+{
+	protected readonly StringWriter log = new StringWriter();
+
+	protected Play()
+	{
+		Console.SetOut(log);
+		Scenes.Register();
+		Host.keys.Clear();
+		Time.timeScale = 1;
+		UnityEngine.Random.InitState(7);
+		GameContex.numLifes = 8;
+		GameContex.numScore = 0;
+		GameContex.numCoin = 0;
+		GameContex.curLevel = 1;
+		GameContex.nextLevel = 2;
+		GameContex.isSupperMario = GameContex.isShooting = GameContex.isShield = false;
+	}
+
+	protected MainScene Main(int level = 1)
+	{
+		GameContex.curLevel = level;
+		Host.Load("Main");
+		Host.Step(2);
+		return MainScene.Instance;
+	}
+
+	protected static PlayerController Player { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
+
+	protected static GameObject Find(string name) { return GameObject.Find(name); }
+
+	protected static EnemyController Enemy(string name) { return Find(name).GetComponent<EnemyController>(); }
+
+	protected static void Do(string command) { Assert.Null(Program.Command(command)); }
+
+	protected static void Put(Component c, float x, float y) { c.transform.position = new Vector3(x, y, 0); }
+
+	protected static void Step(int frames) { Host.Step(frames); }
+
+	// Steps until the condition holds, at most the given frames.
+	protected static bool Until(Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) Host.Step(1);
+		return done();
+	}
+
+	protected static int Children(Transform t)
+	{
+		int n = 0;
+		try { while (true) { t.GetChild(n); n++; } }
+		catch (ArgumentOutOfRangeException) { }
+		return n;
+	}
+}
