@@ -63,9 +63,9 @@ public static class Program
 	public static void Touch(ETCButton button, int frames)
 	{
 		Guard(button.onDown.Invoke);
-		for (int i = 0; i < frames && button; i++)
+		for (int i = 0; i < frames; i++)
 		{
-			Guard(button.onPressed.Invoke);
+			if (button) Guard(button.onPressed.Invoke);
 			Host.Step(1);
 		}
 		if (button) Guard(button.onUp.Invoke);

@@ -266,6 +266,13 @@ public class PlayerTests : Play
 		fire = Find("BulletPlayer(Clone)");
 		Assert.True(fire.transform.position.x < Player.transform.position.x);
 		Assert.True(Until(() => fire == null, 60));
+		var ms = Main();
+		Put(Player, 12.2f, -1.02f);
+		Do("key LeftArrow");
+		Do("button Shoot");
+		fire = Find("BulletPlayer(Clone)");
+		Assert.True(Until(() => fire == null, 230));
+		Assert.True(ms != null);
 	}
 
 	[Fact]
