@@ -28,15 +28,9 @@ public class EnemyItemTests : Play
 		Main();
 		var hopper = Enemy("Enemy3").transform;
 		var flyer = Enemy("Enemy4").transform;
-		float low = 9, high = -9;
-		for (int i = 0; i < 200; i++)
-		{
-			Step(1);
-			low = Mathf.Lerp(low, flyer.position.y, flyer.position.y < low ? 1 : 0);
-			high = Mathf.Lerp(high, flyer.position.y, flyer.position.y > high ? 1 : 0);
-		}
-		Assert.Equal(-0.6f, low, 1);
-		Assert.Equal(0.4f, high, 1);
+		var flight = Heights(flyer, 200);
+		Assert.Equal(-0.6f, flight[0], 1);
+		Assert.Equal(0.4f, flight[1], 1);
 		Assert.Null(Find("BulletEnemy4(Clone)"));
 		Put(Player, 20.5f, -1.02f);
 		Assert.True(Until(() => hopper.position.y > -0.5f, 60));
@@ -97,14 +91,8 @@ public class EnemyItemTests : Play
 		Step(150);
 		Assert.True(star.position.y > 0.1f);
 		Step(100);
-		float low = 9, high = -9;
-		for (int i = 0; i < 60; i++)
-		{
-			Step(1);
-			low = Mathf.Lerp(low, star.position.y, star.position.y < low ? 1 : 0);
-			high = Mathf.Lerp(high, star.position.y, star.position.y > high ? 1 : 0);
-		}
-		Assert.True(high - low > 0.3f);
+		var bounce = Heights(star, 60);
+		Assert.True(bounce[1] - bounce[0] > 0.3f);
 		Assert.True(star.position.x > 5);
 
 		Main();

@@ -52,6 +52,19 @@ public abstract class Play
 		return done();
 	}
 
+	// The lowest and highest heights that the transform reaches over the frames.
+	protected static float[] Heights(Transform t, int frames)
+	{
+		var range = new[] { float.MaxValue, float.MinValue };
+		for (int i = 0; i < frames; i++)
+		{
+			Step(1);
+			range[0] = System.Math.Min(range[0], t.position.y);
+			range[1] = System.Math.Max(range[1], t.position.y);
+		}
+		return range;
+	}
+
 	protected static int Children(Transform t)
 	{
 		int n = 0;
