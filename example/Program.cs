@@ -10,6 +10,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Host.Load("Home");
+		Host.Step(1);
 		Console.WriteLine(Status());
 		string line;
 		while ((line = Console.ReadLine()) != null)
