@@ -56,9 +56,15 @@ namespace UnityEngine
 
 		public static void LogException(Exception e)
 		{
+			Log(Describe(e));
+		}
+
+		// The exception's line: its type, message and the method that threw it.
+		internal static string Describe(Exception e)
+		{
 			var frame = new System.Diagnostics.StackTrace(e).GetFrame(0);
 			var m = frame == null ? null : frame.GetMethod();
-			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + (m == null ? "" : " (" + m.DeclaringType.Name + "." + m.Name + ")"));
+			return "Exception: " + e.GetType().Name + ": " + e.Message + (m == null ? "" : " (" + m.DeclaringType.Name + "." + m.Name + ")");
 		}
 	}
 
