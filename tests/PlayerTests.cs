@@ -6,13 +6,7 @@ public class PlayerTests : Play
 	static float Peak(string command)
 	{
 		Do(command);
-		float peak = Player.transform.position.y;
-		for (int i = 0; i < 90; i++)
-		{
-			Step(1);
-			if (Player.transform.position.y > peak) peak = Player.transform.position.y;
-		}
-		return peak;
+		return System.Math.Max(Y, Heights(Player.transform, 90)[1]);
 	}
 
 	static float Y { get { return Player.transform.position.y; } }
