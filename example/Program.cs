@@ -40,6 +40,8 @@ public static class Program
 			Host.keys.Add(key);
 			Host.Step(frames);
 			Host.keys.Remove(key);
+			// A frame sees the release, so the same key typed again is a new press.
+			Host.Step(1);
 		}
 		else if (w[0] == "button" && w.Length >= 2 && w.Length <= 3)
 		{

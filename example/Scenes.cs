@@ -83,7 +83,7 @@ public static class Scenes
 		items[0] = Item<Item_Nam_Controller>("ItemNam", "Nam_Phongto");
 		items[1] = new GameObject("ItemHoa") { tag = "Hoa" };
 		items[1].AddComponent<Item_Hoa_Controller>();
-		Box(items[1], 0.26f, 0.26f, true);
+		Box(items[1], 0.26f, 0.08f, true);
 		Prefab(items[1]);
 		items[2] = Item<Item_Sao_Controller>("ItemSao", "Sao");
 		for (int n = 1; n <= 10; n++)
@@ -93,7 +93,8 @@ public static class Scenes
 	}
 
 	// Every level has the same plan: ground with a pit, the bricks, one enemy of each type, a plant in
-	// a pipe, a vertical and a horizontal pipe, the flag pole, turn markers at the ends.
+	// a pipe, a vertical and a horizontal pipe (to levels up to 10), the flag pole, turn markers at the
+	// ends and before the pit.
 	static GameObject Level(int n, GameObject[] items)
 	{
 		var level = new GameObject("Level" + n);
@@ -102,11 +103,12 @@ public static class Scenes
 		Solid("GroundB", t, 26f, G - 0.2f, 28, 0.4f, GROUND);
 		Box(Make("DoiHuong", t, -3.4f, 0, "DoiHuong"), 0.1f, 3, true);
 		Box(Make("DoiHuong", t, 39.6f, 0, "DoiHuong"), 0.1f, 3, true);
+		Box(Make("DoiHuong", t, 10.5f, 0, "DoiHuong"), 0.1f, 3, true);
 		Brick(t, "BrickCoin", 0, 3, null);
 		Brick(t, "BrickNam", 1.5f, 1, items[0]);
 		Brick(t, "BrickHoa", 3f, 1, items[1]);
 		Brick(t, "BrickSao", 4.5f, 1, items[2]);
-		Brick(t, "Brick", 6f, 0, null);
+		Brick(t, "Brick", 1.82f, 0, null);
 		Enemy(t, TypeEnemy.Enemy1, 8f, G + 0.15f);
 		Enemy(t, TypeEnemy.Enemy2, 14f, G + 0.15f);
 		Enemy(t, TypeEnemy.Enemy3, 18f, G + 0.15f);
@@ -116,9 +118,9 @@ public static class Scenes
 		plant.AddComponent<EnemyHoaController>();
 		Box(plant, 0.3f, 0.3f, true);
 		Solid("PipeDoc", t, 30f, G + 0.3f, 0.6f, 0.6f, PIPE);
-		Pipe(t, "MatCongDoc", 30f, G + 0.75f, 0.4f, 0.3f, TypeMatCong.Doc, n + 1);
+		Pipe(t, "MatCongDoc", 30f, G + 0.75f, 0.4f, 0.3f, TypeMatCong.Doc, System.Math.Min(n + 1, 10));
 		Solid("PipeNgang", t, 33.5f, G + 0.3f, 0.6f, 0.6f, PIPE);
-		Pipe(t, "MatCongNgang", 33.05f, G + 0.25f, 0.3f, 0.5f, TypeMatCong.Ngang, n + 2);
+		Pipe(t, "MatCongNgang", 33.05f, G + 0.25f, 0.3f, 0.5f, TypeMatCong.Ngang, System.Math.Min(n + 2, 10));
 		var pole = Make("CotCo", t, 37f, G + 1.5f, "CotCo");
 		Box(pole, 0.1f, 3, true);
 		Make("LaCoLevel" + n, pole.transform, 0, 1f).AddComponent<CotCoControler>();
@@ -171,7 +173,8 @@ public static class Scenes
 	{
 		var go = new GameObject(name) { tag = tag };
 		go.AddComponent<T>();
-		Mover(go, 0.26f, 0.26f);
+		// Low enough that the bumping head, carried up with the block, does not reach it.
+		Mover(go, 0.26f, 0.08f);
 		return Prefab(go);
 	}
 

@@ -139,12 +139,13 @@ public class MainScene : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Unlike ButtonPause, this path does not set isStopClick, so later Escape presses pass the
-		// check again.
+		// Like ButtonPause, this sets isStopClick, so the buttons and later Escape presses are
+		// blocked until Resume.
 		if (Input.GetKey(KeyCode.Escape) && !isStopClick)            
 		{
             TCore.SoundManager.Pause();
             popupPause.SetActive(true);
+            isStopClick = true;
 			Time.timeScale = 0;
 		}
     }

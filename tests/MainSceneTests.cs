@@ -81,17 +81,23 @@ public class MainSceneTests : Play
 	public void M4_PauseFreezesTimeAndBlocksButtonsUntilResume()
 	{
 		var ms = Main();
-		Do("click MainButton.ButtonPause");
-		Assert.True(ms.popupPause.activeSelf);
-		Assert.Equal(0, Time.timeScale);
-		float x = Player.transform.position.x;
-		Do("button Right 60");
-		Assert.Equal(x, Player.transform.position.x);
-		Assert.Equal("200", ms.textTime.text);
-		Do("click PopupPause.ButtonResume");
-		Assert.False(ms.popupPause.activeSelf);
+		Put(Player, 30, -0.42f);
+		Step(2);
+		foreach (var pause in new[] { "click MainButton.ButtonPause", "key Escape" })
+		{
+			Do(pause);
+			Assert.True(ms.popupPause.activeSelf);
+			Assert.Equal(0, Time.timeScale);
+			string time = ms.textTime.text;
+			Do("button Down 60");
+			Assert.Equal(time, ms.textTime.text);
+			Do("click PopupPause.ButtonResume");
+			Assert.False(ms.popupPause.activeSelf);
+			Step(60);
+			Assert.Equal(-0.42f, Player.transform.position.y, 2);
+		}
 		Do("button Right 30");
-		Assert.True(Player.transform.position.x > x + 0.5f);
+		Assert.True(Player.transform.position.x > 30.5f);
 	}
 
 	[Fact]

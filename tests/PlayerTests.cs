@@ -51,12 +51,11 @@ public class PlayerTests : Play
 	{
 		var ms = Main();
 		Put(Player, 0, -1.02f);
-		for (int i = 1; i <= 4; i++)
-		{
-			Do("button Jump");
-			if (i == 1) Assert.True(Until(() => Find("SpriteCoinAdd(Clone)") != null, 30));
-			Step(60);
-		}
+		Do("key UpArrow");
+		Assert.True(Until(() => Find("SpriteCoinAdd(Clone)") != null, 30));
+		Step(60);
+		// Typed again at once, each key is still a new press.
+		for (int i = 0; i < 3; i++) Do("key UpArrow 60");
 		Assert.Equal(3, GameContex.numCoin);
 		Assert.Equal("x 03", ms.textCoin.text);
 		Assert.True(Find("BrickCoin").GetComponent<Brick_Item_Controller>().het_item);
@@ -71,8 +70,8 @@ public class PlayerTests : Play
 		Assert.True(Until(() => Find("ItemNam(Clone)") != null, 30));
 		Step(30);
 		var enemy = Enemy("Enemy1");
-		Put(enemy, 6, 0.27f);
-		Put(Player, 6, -1.02f);
+		Put(enemy, 1.82f, 0.27f);
+		Put(Player, 1.82f, -1.02f);
 		Step(1);
 		int score = GameContex.numScore;
 		Do("button Jump");
@@ -116,6 +115,8 @@ public class PlayerTests : Play
 		GameContex.isSupperMario = false;
 		Put(Player, 1.5f, -1.02f);
 		Do("button Jump");
+		Step(30);
+		Put(Player, 2.3f, -1.02f);
 		Assert.True(Until(() => GameContex.isSupperMario, 900));
 		Assert.Equal("player_supper_idle", Player.GetComponent<tk2dSpriteAnimator>().clip);
 	}
@@ -126,11 +127,13 @@ public class PlayerTests : Play
 		Main();
 		Put(Player, 4.5f, -1.02f);
 		Do("button Jump");
+		Step(30);
+		Put(Player, 4.5f, 0.3f);
 		Assert.True(Until(() => GameContex.isShield, 600));
 		Step(30);
 		Assert.Equal("star_idle", Player.GetComponent<tk2dSpriteAnimator>().clip);
 		var enemy = Enemy("Enemy1");
-		Put(enemy, 4.6f, -1.05f);
+		Put(enemy, 4.6f, 0.27f);
 		Step(1);
 		Assert.True(enemy.enemyDie);
 		Assert.False(Player.playerDie);
@@ -299,11 +302,11 @@ public class PlayerTests : Play
 		Assert.True(Player.transform.position.y < -1.2f);
 		Step(40);
 		Assert.True(ms.popupWin.activeSelf);
-		ms = Main(2);
+		ms = Main(9);
 		Put(Player, 33.06f, -1.02f);
 		Step(2);
 		Do("button Right");
-		Assert.Equal(4, GameContex.nextLevel);
+		Assert.Equal(10, GameContex.nextLevel);
 		Step(60);
 		Assert.True(Player.transform.position.x > 33.9f);
 	}
