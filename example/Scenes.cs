@@ -173,7 +173,8 @@ public static class Scenes
 	{
 		var go = new GameObject(name) { tag = tag };
 		go.AddComponent<T>();
-		// Low enough that the bumping head, carried up with the block, does not reach it.
+		// Low enough that the bumping head, carried up with the block, does not reach it, and that the
+		// star, 0.2 above the block's centre when it starts to move, stands on the block's top.
 		Mover(go, 0.26f, 0.08f);
 		return Prefab(go);
 	}
