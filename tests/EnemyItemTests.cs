@@ -63,8 +63,7 @@ public class EnemyItemTests : Play
 	public void E4_ItemsRiseThenWalkBounceOrStay()
 	{
 		Main();
-		Put(Player, 1.5f, -1.02f);
-		Do("button Jump");
+		Bump(1.5f);
 		Assert.True(Until(() => Find("ItemNam(Clone)") != null, 30));
 		var nam = Find("ItemNam(Clone)").GetComponent<Item_Nam_Controller>();
 		Step(300);
@@ -79,8 +78,7 @@ public class EnemyItemTests : Play
 		Assert.True(Until(() => nam.normalizedHorizontalSpeed > 0, 30));
 
 		Main();
-		Put(Player, 4.5f, -1.02f);
-		Do("button Jump");
+		Bump(4.5f);
 		Assert.True(Until(() => Find("ItemSao(Clone)") != null, 30));
 		var star = Find("ItemSao(Clone)").transform;
 		Step(150);
@@ -92,8 +90,7 @@ public class EnemyItemTests : Play
 		Assert.True(star.position.x > 5);
 
 		Main();
-		Put(Player, 3, -1.02f);
-		Do("button Jump");
+		Bump(3);
 		Assert.True(Until(() => Find("ItemHoa(Clone)") != null, 30));
 		var flower = Find("ItemHoa(Clone)").transform;
 		Step(60);

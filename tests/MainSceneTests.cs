@@ -46,9 +46,7 @@ public class MainSceneTests : Play
 		var ms = Main(4);
 		ms.numTime = 1;
 		Step(60);
-		Assert.Equal(8, GameContex.numLifes);
-		Assert.Equal(1, GameContex.curLevel);
-		Assert.Equal(0, GameContex.numCoin + GameContex.numScore);
+		AssertProgressReset();
 		Assert.Contains("Admob: ShowBigBanner", log.ToString());
 	}
 
@@ -126,10 +124,8 @@ public class MainSceneTests : Play
 		Main(5);
 		Do("click MainButton.ButtonPause");
 		Do("click PopupPause.ButtonNewGame");
-		Assert.Equal(8, GameContex.numLifes);
-		Assert.Equal(1, GameContex.curLevel);
+		AssertProgressReset();
 		Assert.Equal(2, GameContex.nextLevel);
-		Assert.Equal(0, GameContex.numScore + GameContex.numCoin);
 		Step(2);
 		Assert.True(MainScene.Instance.level1.activeSelf);
 	}

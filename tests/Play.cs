@@ -45,6 +45,21 @@ public abstract class Play
 
 	protected static void Step(int frames) { Host.Step(frames); }
 
+	// Stands the player on the ground under the brick at x and jumps into it.
+	protected static void Bump(float x)
+	{
+		Put(Player, x, -1.02f);
+		Do("button Jump");
+	}
+
+	// Game over: level 1, 8 lives, no coins and no score.
+	protected static void AssertProgressReset()
+	{
+		Assert.Equal(8, GameContex.numLifes);
+		Assert.Equal(1, GameContex.curLevel);
+		Assert.Equal(0, GameContex.numCoin + GameContex.numScore);
+	}
+
 	// Steps until the condition holds, at most the given frames.
 	protected static bool Until(Func<bool> done, int frames)
 	{

@@ -65,8 +65,7 @@ public class PlayerTests : Play
 	public void P3_ItemBlockGivesItsPowerUpAndABumpKillsTheEnemyOnTop()
 	{
 		Main();
-		Put(Player, 1.5f, -1.02f);
-		Do("button Jump");
+		Bump(1.5f);
 		Assert.True(Until(() => Find("ItemNam(Clone)") != null, 30));
 		Step(30);
 		var enemy = Enemy("Enemy1");
@@ -84,8 +83,7 @@ public class PlayerTests : Play
 	{
 		GameContex.numCoin = 19;
 		var ms = Main();
-		Put(Player, 0, -1.02f);
-		Do("button Jump");
+		Bump(0);
 		Assert.True(Until(() => GameContex.numLifes == 9, 30));
 		Assert.Equal(0, GameContex.numCoin);
 		Assert.Equal("x 00", ms.textCoin.text);
@@ -102,8 +100,7 @@ public class PlayerTests : Play
 		for (int i = 0; i < 2; i++)
 		{
 			Main();
-			Put(Player, 3, -1.02f);
-			Do("button Jump");
+			Bump(3);
 			Step(60);
 			Put(Player, 3, 0.3f);
 			Step(1);
@@ -113,8 +110,7 @@ public class PlayerTests : Play
 		}
 		Main();
 		GameContex.isSupperMario = false;
-		Put(Player, 1.5f, -1.02f);
-		Do("button Jump");
+		Bump(1.5f);
 		Step(30);
 		Put(Player, 2.3f, -1.02f);
 		Assert.True(Until(() => GameContex.isSupperMario, 900));
@@ -125,8 +121,7 @@ public class PlayerTests : Play
 	public void P4_StarGivesAShieldThatKillsTouchedEnemies()
 	{
 		Main();
-		Put(Player, 4.5f, -1.02f);
-		Do("button Jump");
+		Bump(4.5f);
 		Step(30);
 		Put(Player, 4.5f, 0.3f);
 		Assert.True(Until(() => GameContex.isShield, 600));
@@ -224,9 +219,7 @@ public class PlayerTests : Play
 		Put(Enemy("Enemy1"), 7.8f, -1.05f);
 		Put(Player, 7.8f, -1.02f);
 		Step(2);
-		Assert.Equal(8, GameContex.numLifes);
-		Assert.Equal(1, GameContex.curLevel);
-		Assert.Equal(0, GameContex.numScore + GameContex.numCoin);
+		AssertProgressReset();
 		Assert.Contains("Sound: GameOver", log.ToString());
 	}
 
