@@ -344,6 +344,8 @@ public class EnemyController : MonoBehaviour {
 			
 			MainScene.Instance.InstanceTextScore (300 , transform.position);
 			_animator.Play ("Enemy4_Die");
+			StopCoroutine ("Enemy4_MoveUp");
+			StopCoroutine ("Enemy4_MoveDown");
 
 
 		}
@@ -428,7 +430,9 @@ public class EnemyController : MonoBehaviour {
 
 			if (!enemyDie) {
 
-				// Stopped shell: a bigger, lower hit box.
+				// Stopped shell: a bigger, lower hit box, which a pending kicked-shell change must not
+				// shrink.
+				StopCoroutine ("ChangeBoxCollider");
 				this.transform.GetChild (0).GetComponent<BoxCollider2D> ().offset = new Vector2 (0, -0.100f );
 				this.transform.GetChild (0).GetComponent<BoxCollider2D>().size   = new Vector2 ( 0.48f , 0.48f);
 
@@ -566,9 +570,9 @@ public class EnemyController : MonoBehaviour {
 			yield return new WaitForSeconds (2.200f);
 
 
-			// Fires only while within the vertical shoot range and after the camera has reached
-			// it.
-			if (this.transform.localPosition.y >= this.posEnemyShootMin) {
+			// Fires only while alive and in view, within the vertical shoot range and after the
+			// camera has reached it.
+			if (!enemyDie && this.transform.localPosition.y >= this.posEnemyShootMin) {
 				if (this.transform.localPosition.y <= this.posEnemyShootMax) {
 					if (postCamera_StartRun >= this.transform.localPosition.x) {
 

@@ -39,6 +39,11 @@ public class EnemyItemTests : Play
 		Assert.True(x < flyer.position.x);
 		Step(10);
 		Assert.True(Find("BulletEnemy4(Clone)").transform.position.x < x);
+		Put(Player, 39, -1.02f);
+		Assert.True(Until(() => flyer.GetComponent<EnemyController>().enemyDie, 300));
+		int shots = Children(MainScene.Instance.Ins_Obj_Parent.transform);
+		Step(300);
+		Assert.Equal(shots, Children(MainScene.Instance.Ins_Obj_Parent.transform));
 	}
 
 	[Fact]
@@ -66,9 +71,8 @@ public class EnemyItemTests : Play
 		Bump(1.5f);
 		Assert.True(Until(() => Find("ItemNam(Clone)") != null, 30));
 		var nam = Find("ItemNam(Clone)").GetComponent<Item_Nam_Controller>();
-		Step(300);
+		Assert.True(Until(() => nam.transform.position.y > 0.5f, 60));
 		Assert.False(GameContex.isSupperMario);
-		Assert.True(nam.transform.position.y > 0.2f);
 		Assert.Equal(1.5f, nam.transform.position.x);
 		Put(Player, 1.82f, -1.02f);
 		Assert.True(Until(() => nam.transform.position.x > 1.6f, 400));
