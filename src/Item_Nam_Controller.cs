@@ -160,10 +160,10 @@ public class Item_Nam_Controller : MonoBehaviour
 	float posY_StartRun;
 	IEnumerator Nam_MoveUp()
 	{
-		float posAdd = 0.001f;
+		float posAdd = 0.010f;
 		while (true)
 		{
-			// At 0.001 per step, the 0.56 rise takes at least 560 steps, so physics movement
+			// At 0.010 per step, the 0.56 rise takes at least 56 steps, so physics movement
 			// starts only after the climb ends.
 			yield return new WaitForSeconds(0.005f);
 			transform.localPosition = new Vector3(transform.localPosition.x,
