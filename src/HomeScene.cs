@@ -32,9 +32,8 @@ public class HomeScene : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// GetKey is true for every frame the key stays held, so this runs again each of those
-		// frames.
-		if (Input.GetKey (KeyCode.Escape)) {
+		// GetKeyDown is true only on the frame the key goes down, so a held key runs this once.
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			TCore.SoundManager.Pause ();
 			TCore.SoundManager.PlayClickButton ();
 

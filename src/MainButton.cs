@@ -17,13 +17,13 @@ public class MainButton : MonoBehaviour
 
 	/// <summary>
 	/// Pausing is blocked while isStopClick is set, so a second press or a pause during level end
-	/// does nothing.
+	/// does nothing, the sound included.
 	/// </summary>
 	public void ButtonPause()
 	{
-		TCore.SoundManager.Pause();
 		if (!MainScene.Instance.isStopClick)
 		{
+			TCore.SoundManager.Pause();
 			MainScene.Instance.popupPause.SetActive(true);
 			MainScene.Instance.isStopClick = true;
 			Time.timeScale = 0;

@@ -30,14 +30,14 @@ public class MatCongController : MonoBehaviour {
     {
         if(col.CompareTag("Player"))
         {
-            // Exiting any pipe clears the reference, so overlapping two pipes can leave the player
-            // with none set.
+            // Exiting clears the reference only while it still points at this pipe, so a second
+            // pipe entered meanwhile is kept.
             col.GetComponent<PlayerController>().matCongTrigger = this.gameObject;
         }
     }
     void OnTriggerExit2D(Collider2D col)
     {
-        if (col.CompareTag("Player"))
+        if (col.CompareTag("Player") && col.GetComponent<PlayerController>().matCongTrigger == this.gameObject)
         {
             col.GetComponent<PlayerController>().matCongTrigger = null;
         }

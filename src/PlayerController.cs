@@ -142,7 +142,9 @@ public class PlayerController : MonoBehaviour
 			_animator.Play ("star_idle");
 			Destroy(col.gameObject);
 			// Coroutines here are started by name. Renaming a method breaks its StartCoroutine
-			// string without a compile error.
+			// string without a compile error. A second star restarts the shield's timers.
+			StopCoroutine("RemoveShieldStar");
+			StopCoroutine("ShieldStar_ToFalse");
 			StartCoroutine("RemoveShieldStar");
 			
 			GameObject _effect = (GameObject) Instantiate (MainScene.Instance.effectAnItem, Vector3.zero, Quaternion.identity);
