@@ -167,8 +167,9 @@ public class PlayerController : MonoBehaviour
 			{
 				if(GameContex.isShield)
 				{
+					// Only the plant dies; an enemy bullet has no EnemyHoaController.
 					var controller = col.gameObject.GetComponent<EnemyHoaController>();
-					controller.EnemyHoa_Die();
+					if(controller != null) controller.EnemyHoa_Die();
 				}
 				else
 				{

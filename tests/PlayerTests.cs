@@ -131,7 +131,10 @@ public class PlayerTests : Play
 		Put(enemy, 4.6f, 0.27f);
 		Step(1);
 		Assert.True(enemy.enemyDie);
+		Object.Instantiate(MainScene.Instance.bulletEnemy4, Player.transform.position, Quaternion.identity);
+		Step(2);
 		Assert.False(Player.playerDie);
+		Assert.DoesNotContain("Exception", log.ToString());
 		Step(14 * 60);
 		Assert.True(GameContex.isShield);
 		Step(90);
