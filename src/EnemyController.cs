@@ -591,6 +591,8 @@ public class EnemyController : MonoBehaviour {
 
 	IEnumerator Enemy4_Shoot(){
 		yield return new WaitForSeconds (0.26f);
+		// A flyer that died or went out of view since the shot began fires nothing.
+		if (enemyDie) yield break;
 		TCore.SoundManager.EnemyShoot();
 		GameObject bullet_ins		 = ( GameObject ) Instantiate ( MainScene.Instance.bulletEnemy4 , Vector3.zero , Quaternion.identity );
 		Transform bullet_ins_trans  = bullet_ins.transform;
