@@ -604,7 +604,7 @@ public class PlayerController : MonoBehaviour
 	}
 	public void Btn_PlayerDownUp()
 	{
-		isRight = false;
+		// The down button holds no flag: only its press acts, in a vertical pipe.
 	}
 	public void Btn_PlayerJumpDown()
 	{

@@ -28,6 +28,12 @@ public class PlayerTests : Play
 		Assert.Equal(camera - 3.1f, Player.transform.position.x, 2);
 		Do("button Right 60");
 		Assert.True(Player.transform.position.x > camera - 2.9f);
+		// Right held while Down is pressed and released: the player keeps running right.
+		ms.btn_PlayerRight.onDown.Invoke();
+		Program.Touch(ms.btn_PlayerDown, 1);
+		float x = Player.transform.position.x;
+		Step(30);
+		Assert.True(Player.transform.position.x > x + 1);
 	}
 
 	[Fact]
