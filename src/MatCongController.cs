@@ -30,13 +30,13 @@ public class MatCongController : MonoBehaviour {
     {
         if(col.CompareTag("Player"))
         {
-            // Exiting clears the reference only while it still points at this pipe, so a second
-            // pipe entered meanwhile is kept.
             col.GetComponent<PlayerController>().matCongTrigger = this.gameObject;
         }
     }
     void OnTriggerExit2D(Collider2D col)
     {
+        // Exiting clears the reference only while it still points at this pipe, so a second
+        // pipe entered meanwhile is kept.
         if (col.CompareTag("Player") && col.GetComponent<PlayerController>().matCongTrigger == this.gameObject)
         {
             col.GetComponent<PlayerController>().matCongTrigger = null;
