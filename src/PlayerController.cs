@@ -373,13 +373,13 @@ public class PlayerController : MonoBehaviour
 				// Three vertical rays at x −0.138, 0 and +0.138, from 0.11 above to 0.45 below the
 				// pivot, against layerEnemy. Each ray acts on its own, so one enemy can be handled
 				// more than once per frame.
-				RaycastHit2D _contact3 = Physics2D.Linecast(new Vector2(transform.position.x + (0.138f*j), transform.position.y + (0.11f)),
-				                                            new Vector2(transform.position.x + (0.138f*j), transform.position.y + (-0.45f)), (int) MainScene.Instance.layerEnemy);
-				if(_contact3 && _contact3.collider != null)
+				RaycastHit2D _contactEnemy = Physics2D.Linecast(new Vector2(transform.position.x + (0.138f*j), transform.position.y + (0.11f)),
+				                                                new Vector2(transform.position.x + (0.138f*j), transform.position.y + (-0.45f)), MainScene.Instance.layerEnemy);
+				if(_contactEnemy && _contactEnemy.collider != null)
 				{
-					if(_contact3.collider.transform.gameObject.layer == 14 && _contact3.collider.transform.gameObject.tag == "head_enemy")
+					if(_contactEnemy.collider.transform.gameObject.layer == 14 && _contactEnemy.collider.transform.gameObject.tag == "head_enemy")
 					{
-						var _enemyHead = _contact3.collider.transform.parent.GetComponent<EnemyController>();
+						var _enemyHead = _contactEnemy.collider.transform.parent.GetComponent<EnemyController>();
 						// A stomp needs the player airborne over a living head, or touching a head
 						// that is already dead.
 						if( (!_controller.isGrounded && !_enemyHead.enemyDie) ||
@@ -407,12 +407,12 @@ public class PlayerController : MonoBehaviour
 							}
 						}
 					}
-					else if(_contact3.collider.transform.gameObject.layer == 11)
+					else if(_contactEnemy.collider.transform.gameObject.layer == 11)
 					{
-						if(_contact3.collider.transform.gameObject.tag == "Enemy" ||
-						   _contact3.collider.transform.gameObject.tag == "Enemy2")
+						if(_contactEnemy.collider.transform.gameObject.tag == "Enemy" ||
+						   _contactEnemy.collider.transform.gameObject.tag == "Enemy2")
 						{
-							var _enemyBody = _contact3.collider.transform.gameObject.GetComponent<EnemyController>();
+							var _enemyBody = _contactEnemy.collider.transform.gameObject.GetComponent<EnemyController>();
 							if(!baovePlayer && !_enemyBody.enemyDie)
 							{
 								if(GameContex.isShield)
@@ -462,21 +462,12 @@ public class PlayerController : MonoBehaviour
 			//Check trigger Player_Brick
 			for(var j = -1; j<2; j++)
 			{
-				var array = new float[]{0.316f, 0.256f};
-				float value;
-				if(j == 0)
-				{
-					value = array[0];
-				}
-				else
-				{
-					value = array[1];
-				}
+				float posY_RayStart = j == 0 ? 0.316f : 0.256f;
 				// Three rays above the head at x −0.1398, 0 and +0.1398, all ending 0.1 above the
 				// pivot. The middle one starts higher (0.316 against 0.256).
-				RaycastHit2D _contact5 = Physics2D.Linecast(new Vector3(transform.position.x + (0.1398f*j), transform.position.y + (value)),
-				                                            new Vector3(transform.position.x + (0.1398f*j), transform.position.y + (0.1f)), (int) MainScene.Instance.mask_HeadTrigger);
-				if(_contact5.collider != null && _contact5.collider.transform.gameObject.tag == "Brick")
+				RaycastHit2D _contactBrick = Physics2D.Linecast(new Vector3(transform.position.x + (0.1398f*j), transform.position.y + (posY_RayStart)),
+				                                                new Vector3(transform.position.x + (0.1398f*j), transform.position.y + (0.1f)), MainScene.Instance.mask_HeadTrigger);
+				if(_contactBrick.collider != null && _contactBrick.collider.transform.gameObject.tag == "Brick")
 				{
 					// Any brick contact cancels a pending high jump.
 					isOkPressX2 = false;
@@ -484,18 +475,18 @@ public class PlayerController : MonoBehaviour
 					// the three rays strike a brick once per bump.
 					if(MainScene.Instance.readyHead)
 					{
-						_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().TriggerHead();
+						_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().TriggerHead();
 						// Enemies and items resting on the brick react only while het_item is
 						// false.
-						if(!_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().het_item)
+						if(!_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().het_item)
 						{
-							if(_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().enemyOnBrick != null)
+							if(_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().enemyOnBrick != null)
 							{
-								_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().enemyOnBrick.GetComponent<EnemyController>().EnemyDie_TriggerHead();
+								_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().enemyOnBrick.GetComponent<EnemyController>().EnemyDie_TriggerHead();
 							}
-							if(_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().namOnBrick != null)
+							if(_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().namOnBrick != null)
 							{
-								_contact5.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().namOnBrick.GetComponent<Item_Nam_Controller>().Change_normalizedHorizontalSpeed();
+								_contactBrick.collider.transform.gameObject.GetComponent<Brick_Item_Controller>().namOnBrick.GetComponent<Item_Nam_Controller>().Change_normalizedHorizontalSpeed();
 							}
 						}
 						
@@ -507,7 +498,6 @@ public class PlayerController : MonoBehaviour
 		}
 		else
 		{
-			var _animator = gameObject.GetComponent<tk2dSpriteAnimator>();
 			_animator.Play ("player_mini_die");
 			
 			// Runs every frame while dead. PlayerDie sets isStopClick on its first run, so later
@@ -532,17 +522,14 @@ public class PlayerController : MonoBehaviour
 		StartCoroutine("ShieldStar_ToFalse");
 		if(GameContex.isShooting)
 		{
-			var _animator = gameObject.GetComponent<tk2dSpriteAnimator>();
 			_animator.Play("bullet_idle");
 		}
 		else if(GameContex.isSupperMario)
 		{
-			var _animator = gameObject.GetComponent<tk2dSpriteAnimator>();
 			_animator.Play ("player_supper_idle");
 		}
 		else
 		{
-			var _animator = gameObject.GetComponent<tk2dSpriteAnimator>();
 			_animator.Play ("player_mini_idle");
 		}
 	}
