@@ -70,10 +70,6 @@ public class EnemyController : MonoBehaviour {
 
 
 
-	public EnemyController() {
-	}
-
-
 	#region 1_Controller
 
 
@@ -97,7 +93,7 @@ public class EnemyController : MonoBehaviour {
 		_controller.onTriggerExitEvent      += onTriggerExitEvent;
 
 		// Enemies begin moving left at 0.12 of runSpeed.
-		normalizedHorizontalSpeed =  -.12f;;
+		normalizedHorizontalSpeed =  -.12f;
 		StartCoroutine ("DestroyWhenOut");
 
 		if (typeEnemy == TypeEnemy.Enemy4) {
@@ -273,7 +269,7 @@ public class EnemyController : MonoBehaviour {
 				// 2; e.g. 4 gives heights 2 or 3.
 				int randomPosHight      = Random.Range (2, posEnemy3FlyMax);
 				// Jump speed sqrt(h*25): for h = 2, about 7.07.
-				_velocity.y = Mathf.Sqrt (randomPosHight * 1f * -gravity);
+				_velocity.y = Mathf.Sqrt (randomPosHight * -gravity);
 			}
 
 			var smoothedMovementFactor = _controller.isGrounded ? groundDamping : inAirDamping; // how fast do we change direction?

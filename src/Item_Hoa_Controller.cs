@@ -6,10 +6,6 @@ public class Item_Hoa_Controller : MonoBehaviour {
 
 	private float   posY_Idle ;
 
-	public Item_Hoa_Controller() {
-	}
-
-
 	#region 1_Controller
 
 
@@ -28,7 +24,7 @@ public class Item_Hoa_Controller : MonoBehaviour {
 		// Rises 0.338 from its spawn height and then stays still.
 		posY_Idle		 = this.transform.localPosition.y + 0.338f;
 
-		StartCoroutine ("Nam_MoveUp");
+		StartCoroutine ("Hoa_MoveUp");
 
 	}
 	
@@ -43,7 +39,7 @@ public class Item_Hoa_Controller : MonoBehaviour {
 
 
 
-	IEnumerator Nam_MoveUp(){
+	IEnumerator Hoa_MoveUp(){
 
 		float posAdd 	= 0.010f;
 		while (true) {
