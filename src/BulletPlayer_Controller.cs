@@ -84,14 +84,14 @@ public class BulletPlayer_Controller : MonoBehaviour {
 			Destroy (this.gameObject);	
 
 		} else if (col.CompareTag ("Brick")) {
-			bool idis = false;
+			bool isBrickInList = false;
 			for (int i = 0; i < listNameBrickTrigger.Count; i++) {
 				if (listNameBrickTrigger [i] == col.gameObject.name) {
-					idis = true;
+					isBrickInList = true;
 				}
 			}
 
-			if (idis) {
+			if (isBrickInList) {
 				numTrigger += 1;
 
 				// Tolerates one repeat touch, so the fireball survives bouncing once more off a

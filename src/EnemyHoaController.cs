@@ -27,12 +27,12 @@ public class EnemyHoaController : MonoBehaviour {
 
 		// Range(1,16)/10 gives 0.1 to 1.5, so about two thirds of plants start; the rest never
 		// move.
-		float random1         = Random.Range(1,16) / 10f ;
+		float randomStart     = Random.Range(1,16) / 10f ;
 		// Start delay of 0.1 to 3.5 s, so plants do not rise in step.
-		float random2         = Random.Range(1,36) / 10f ;
-		if (random1 <= 1.00f) {
+		float timeStart       = Random.Range(1,36) / 10f ;
+		if (randomStart <= 1.00f) {
 			
-			StartCoroutine (Start_MoveUp_Fist (random2));
+			StartCoroutine (Start_MoveUp_First (timeStart));
 
 		}
 
@@ -50,7 +50,7 @@ public class EnemyHoaController : MonoBehaviour {
 
 
 
-	IEnumerator Start_MoveUp_Fist(float time){
+	IEnumerator Start_MoveUp_First(float time){
 		yield return new WaitForSeconds(time);
 		StartCoroutine ("Enemy_MoveUp");
 	}

@@ -37,7 +37,7 @@ public class Item_Sao_Controller : MonoBehaviour
 		// Target speed is 0.22 * 8.8 = 1.936 units per second.
 		normalizedHorizontalSpeed = 0.22f;
 		StartCoroutine("DestroyWhenOut");
-		StartCoroutine("Nam_MoveUp");
+		StartCoroutine("Sao_MoveUp");
 	}
 
 	void start()
@@ -111,7 +111,7 @@ public class Item_Sao_Controller : MonoBehaviour
 		_velocity = _controller.velocity;
 	}
 
-	IEnumerator Nam_MoveUp()
+	IEnumerator Sao_MoveUp()
 	{
 		float posAdd = 0.001f;
 		while (true)

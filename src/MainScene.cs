@@ -87,8 +87,8 @@ public class MainScene : MonoBehaviour
 		ChangeCoin(0);
 		TextMap.text = "1-" + GameContex.curLevel;
 		StartCoroutine("ChangeTime");
+		// Exactly one level object is activated; a curLevel outside 1..10 activates none.
 		SetLevel();
-        // Exactly one level object is activated; a curLevel outside 1..10 activates none.
         ShowAdmob.Instance.RequestShowBigBanner();
 	}
 
@@ -201,14 +201,14 @@ public class MainScene : MonoBehaviour
 			GameObject objIns = (GameObject)Instantiate(s1Up, Vector3.zero, Quaternion.identity);
 			objIns.transform.parent = textCoin.transform;
 			objIns.transform.localPosition = Vector3.zero;
-			StartCoroutine(Destroy_hOneUp(objIns));
+			StartCoroutine(Destroy_OneUp(objIns));
 			GameContex.numCoin = 0;
 			GameContex.numLifes++;
 			textCoin.text = "x 0" + GameContex.numCoin;
 		}
 	}
 
-	IEnumerator Destroy_hOneUp(GameObject obj)
+	IEnumerator Destroy_OneUp(GameObject obj)
 	{
 		yield return new WaitForSeconds(1.2f);
 		Destroy(obj);
@@ -258,10 +258,10 @@ public class MainScene : MonoBehaviour
 	public void StartEffectWin()
 	{
 		StartCoroutine("AddEffectWin");
-		GameObject coin_ins = (GameObject)Instantiate(effectWinObj, Vector3.zero, Quaternion.identity);
-		Transform coin_ins_trans = coin_ins.transform;
-		coin_ins_trans.parent = this.transform;
-		coin_ins_trans.localPosition = Vector3.zero;
+		GameObject effect_ins = (GameObject)Instantiate(effectWinObj, Vector3.zero, Quaternion.identity);
+		Transform effect_ins_trans = effect_ins.transform;
+		effect_ins_trans.parent = this.transform;
+		effect_ins_trans.localPosition = Vector3.zero;
 	}
 
 	IEnumerator AddEffectWin()
@@ -273,10 +273,10 @@ public class MainScene : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.5f);
 			numeffect++;
-			GameObject coin_ins = (GameObject)Instantiate(effectWinObj, Vector3.zero, Quaternion.identity);
-			Transform coin_ins_trans = coin_ins.transform;
-			coin_ins_trans.parent = this.transform;
-			coin_ins_trans.localPosition = new Vector3((float)Random.Range(-30, 30) / 10, (float)Random.Range(12, 28) / 10, 0);
+			GameObject effect_ins = (GameObject)Instantiate(effectWinObj, Vector3.zero, Quaternion.identity);
+			Transform effect_ins_trans = effect_ins.transform;
+			effect_ins_trans.parent = this.transform;
+			effect_ins_trans.localPosition = new Vector3((float)Random.Range(-30, 30) / 10, (float)Random.Range(12, 28) / 10, 0);
 			if (numeffect >= 10)
 				break;
 		}
